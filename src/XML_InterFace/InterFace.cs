@@ -133,6 +133,7 @@ namespace XML_InterFace
 				xml_resp = new XML_Resp();
 				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
+				this.xml_resp = xml_resp;
 				return true;
 			}
 			catch (Exception ex)
