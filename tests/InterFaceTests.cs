@@ -258,6 +258,28 @@ namespace XML_InterFace.Tests
         }
 
         [Fact]
+        public void ResponseThatIsNotTxnResp_GivesFalseAndErrorMessage()
+        {
+            gateway.Stop();
+            HttpListener other = new HttpListener();
+            other.Prefixes.Add(url);
+            other.Start();
+            other.BeginGetContext(result =>
+            {
+                HttpListenerResponse page = other.EndGetContext(result).Response;
+                byte[] body = System.Text.Encoding.UTF8.GetBytes("<html>Service Unavailable</html>");
+                page.OutputStream.Write(body, 0, body.Length);
+                page.Close();
+            }, null);
+            InterFace api = Connect("PayMe");
+            Assert.False(api.SALE("BAR1", "750", "ECR1", "", 0, null));
+            other.Close();
+            string errormessage;
+            Response(api, out errormessage);
+            Assert.NotEmpty(errormessage);
+        }
+
+        [Fact]
         public void Mutual_WithMissingClientCert_GivesFalseAndSendsNothing()
         {
             WriteConfig("000041", "true", "missing.pfx");

@@ -1099,7 +1099,7 @@ namespace XML_InterFace
 			catch (Exception ex)
             {
                 Log.WriteLog(fn, ex.ToString());
-                return default(T);
+                throw;
             }
 		}
 		#endregion
