@@ -131,7 +131,6 @@ namespace XML_InterFace
 					return false;
 				}
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				this.xml_resp = xml_resp;
 				return true;
@@ -274,7 +273,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, "RawResponse: " + RawResponse);
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -357,7 +355,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -438,7 +435,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -533,7 +529,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -604,7 +599,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -676,7 +670,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -769,7 +762,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -824,7 +816,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -879,7 +870,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -934,7 +924,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
@@ -1030,7 +1019,6 @@ namespace XML_InterFace
 				}
 				increaseTrace(Gateway); //TraceNo 加1
 				xml_resp = new XML_Resp();
-				xml_resp.GetType();
 				xml_resp = Deserialize<XML_Resp>(RawResponse);
 				return true;
 			}
