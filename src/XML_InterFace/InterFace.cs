@@ -105,7 +105,6 @@ namespace XML_InterFace
 			loadInIfile(Gateway);
 			try
 			{
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -173,7 +172,6 @@ namespace XML_InterFace
 				Log.WriteClassLog(fn, shopcarts);
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -305,7 +303,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("Barcode: <{0}>, amount: <{1}>, RefNo: <{2}>, TraceNo: <{3}>", barcode, amount, RefNo, TraceNo));
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -385,7 +382,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("Barcode: <{0}>, amount: <{1}>, TraceNo: <{2}>", barcode, amount, TraceNo));
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -466,7 +462,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, amount: <{1}>, ERCRFN: <{2}>, approvalcode: <{3}>", RRN, amount, ERCRFN, approvalcode));
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -560,7 +555,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, amount: <{1}>, ERCRFN: <{2}>, OriTID: <{3}>", RRN, amount, ERCRFN, OriTID));
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -629,7 +623,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, barcode: <{1}>, AUTH: <{2}>", RRN, barcode, AUTH));
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -701,7 +694,6 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, ERCRFN: <{1}>, barcode: <{2}>, approvalcode: <{3}>", RRN, ERCRFN, barcode, approvalcode));
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -788,7 +780,6 @@ namespace XML_InterFace
 			loadInIfile(Gateway);
 			try
 			{
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -842,7 +833,6 @@ namespace XML_InterFace
 			loadInIfile(Gateway);
 			try
 			{
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -896,7 +886,6 @@ namespace XML_InterFace
 			loadInIfile(Gateway);
 			try
 			{
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -956,7 +945,6 @@ namespace XML_InterFace
 				Log.WriteClassLog(fn,shopcarts);
 				//載入design file
 				loadInIfile(Gateway);
-				StringBuilder sb = new StringBuilder();
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
