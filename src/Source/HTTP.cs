@@ -36,10 +36,9 @@ namespace XML_InterFace
                     httpWebRequest.ClientCertificates = x509Certificate2Collection;
                     Log.WriteLog(HTTP.TAG, "End Get Cert");
                 }
-                string s = requestmessage;
                 Console.WriteLine(requestmessage);
-                byte[] bytes = Encoding.UTF8.GetBytes(s);
-                httpWebRequest.ContentLength = (long)bytes.Length;
+                byte[] bytes = Encoding.UTF8.GetBytes(requestmessage);
+                httpWebRequest.ContentLength = bytes.Length;
                 Stream stream;
                 try
                 {
@@ -47,7 +46,6 @@ namespace XML_InterFace
                 }
                 catch (Exception ex)
                 {
-                    stream = null;
                     errormessage = ex.Message;
                     Log.WriteLog(HTTP.TAG, ex.ToString());
                     return false;
@@ -59,14 +57,14 @@ namespace XML_InterFace
                 {
                     httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 }
-                catch (WebException ex2)
+                catch (WebException ex)
                 {
                     if (httpWebRequest != null)
                     {
                         httpWebRequest.Abort();
                     }
-                    errormessage = ex2.Message;
-                    Log.WriteLog(HTTP.TAG, ex2.ToString());
+                    errormessage = ex.Message;
+                    Log.WriteLog(HTTP.TAG, ex.ToString());
                     return false;
                 }
                 StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream());
@@ -76,10 +74,10 @@ namespace XML_InterFace
                 httpWebRequest.Abort();
                 return true;
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                errormessage = ex3.Message;
-                Log.WriteLog(HTTP.TAG, ex3.ToString());
+                errormessage = ex.Message;
+                Log.WriteLog(HTTP.TAG, ex.ToString());
                 return false;
             }
         }
