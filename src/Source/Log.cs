@@ -22,26 +22,26 @@ namespace XML_InterFace
                 Console.WriteLine(ex.Message);
             }
         }
-        public static void WriteClassLog(string TAG, object T)
+        public static void WriteClassLog(string TAG, object instance)
         {
-            string text = "";
-            object obj = "";
-            string text2 = "";
+            string propertyName = "";
+            object propertyValue = "";
+            string propertyText = "";
             try
             {
-                Type type = T.GetType();
+                Type type = instance.GetType();
                 PropertyInfo[] properties = type.GetProperties();
                 for (int i = 0; i < properties.Length; i++)
                 {
                     PropertyInfo propertyInfo = properties[i];
-                    obj = propertyInfo.GetValue(T, null);
-                    text = propertyInfo.Name;
-                    if (obj != null && obj.ToString().Length > 0)
+                    propertyValue = propertyInfo.GetValue(instance, null);
+                    propertyName = propertyInfo.Name;
+                    if (propertyValue != null && propertyValue.ToString().Length > 0)
                     {
-                        text2 += string.Format("[{0}]:[{1}] ", text, obj);
+                        propertyText += string.Format("[{0}]:[{1}] ", propertyName, propertyValue);
                     }
                 }
-                Log.WriteLog(TAG, type.Name + ": " + text2);
+                Log.WriteLog(TAG, type.Name + ": " + propertyText);
             }
             catch (Exception ex)
             {
