@@ -102,7 +102,7 @@ namespace XML_InterFace
 		{
 			string fn = "ECHOTEST";
 			//載入design file
-			loadInIfile(Gateway);
+			loadIniFile(Gateway);
 			try
 			{
 				using (MemoryStream ms = new MemoryStream())
@@ -171,7 +171,7 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("Barcode: <{0}>, amount: <{1}>, ecrRefNumber: <{2}>, OrdDesc: <{3}>, NumOfProduct: <{4}>", barcode, amount, ecrRefNumber, OrdDesc, NumOfProduct));
 				Log.WriteClassLog(fn, shopcarts);
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -302,7 +302,7 @@ namespace XML_InterFace
 			{
 				Log.WriteLog(fn, String.Format("Barcode: <{0}>, amount: <{1}>, RefNo: <{2}>, TraceNo: <{3}>", barcode, amount, RefNo, TraceNo));
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -381,7 +381,7 @@ namespace XML_InterFace
 			{
 				Log.WriteLog(fn, String.Format("Barcode: <{0}>, amount: <{1}>, TraceNo: <{2}>", barcode, amount, TraceNo));
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -461,7 +461,7 @@ namespace XML_InterFace
 			{
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, amount: <{1}>, ERCRFN: <{2}>, approvalcode: <{3}>", RRN, amount, ERCRFN, approvalcode));
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -554,7 +554,7 @@ namespace XML_InterFace
 			{
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, amount: <{1}>, ERCRFN: <{2}>, OriTID: <{3}>", RRN, amount, ERCRFN, OriTID));
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -622,7 +622,7 @@ namespace XML_InterFace
 			{
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, barcode: <{1}>, AUTH: <{2}>", RRN, barcode, AUTH));
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -693,7 +693,7 @@ namespace XML_InterFace
 			{
 				Log.WriteLog(fn, String.Format("RRN: <{0}>, ERCRFN: <{1}>, barcode: <{2}>, approvalcode: <{3}>", RRN, ERCRFN, barcode, approvalcode));
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -777,7 +777,7 @@ namespace XML_InterFace
 		{
 			string fn = "TWO_SETTLE";
 			//載入design file
-			loadInIfile(Gateway);
+			loadIniFile(Gateway);
 			try
 			{
 				using (MemoryStream ms = new MemoryStream())
@@ -830,7 +830,7 @@ namespace XML_InterFace
 		{
 			string fn = "GET_TOTAL";
 			//載入design file
-			loadInIfile(Gateway);
+			loadIniFile(Gateway);
 			try
 			{
 				using (MemoryStream ms = new MemoryStream())
@@ -883,7 +883,7 @@ namespace XML_InterFace
 		{
 			string fn = "RECAP";
 			//載入design file
-			loadInIfile(Gateway);
+			loadIniFile(Gateway);
 			try
 			{
 				using (MemoryStream ms = new MemoryStream())
@@ -944,7 +944,7 @@ namespace XML_InterFace
 				Log.WriteLog(fn, String.Format("amount: <{0}>, ecrRefNumber: <{1}>, OrdDesc: <{2}>, NumOfProduct: <{3}>", amount, ecrRefNumber, OrdDesc, NumOfProduct));
 				Log.WriteClassLog(fn,shopcarts);
 				//載入design file
-				loadInIfile(Gateway);
+				loadIniFile(Gateway);
 				using (MemoryStream ms = new MemoryStream())
 				{
 					XmlWriterSettings setting = new XmlWriterSettings();
@@ -1149,8 +1149,8 @@ namespace XML_InterFace
 
 		#endregion
 
-		#region load in file
-		private void loadInIfile(String KEY_NAME) 
+		#region load ini file
+		private void loadIniFile(String KEY_NAME) 
 		{
 			string FILE_NAME = "config.ini";
 			try
@@ -1172,7 +1172,7 @@ namespace XML_InterFace
 			}
 			catch (Exception ex)
 			{
-				Log.WriteLog("loadInIfile", ex.ToString());
+				Log.WriteLog("loadIniFile", ex.ToString());
 			}
 		}
 		#endregion
